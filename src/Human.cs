@@ -124,6 +124,7 @@ public class Human : MonoBehaviour
         // gate opening in the same frame.
         if (gate1Open)
         {
+            winSound.Play();
             openGate(gate1);
             // Cleared before the scene load so the flag does not fire again this frame.
             gate1Open = false;

@@ -75,7 +75,7 @@ public static class Program
                 Console.WriteLine("cancel button " + (scare.cancelButton.gameObject.activeSelf ? "shown" : "hidden"));
         }
 
-        foreach (var started in scene.ToList())
+        foreach (var started in scene)
             started.SendMessage("Start");
 
         string line;
@@ -107,9 +107,9 @@ public static class Program
             for (int frame = 0; frame < frames && !quit; frame++)
             {
                 Time.time += Time.deltaTime;
-                foreach (var updated in scene.ToList())
+                foreach (var updated in scene)
                     updated.SendMessage("Update");
-                foreach (var updated in scene.ToList())
+                foreach (var updated in scene)
                     updated.SendMessage("RunInvokes");
 
                 if (SceneManager.loading != null)
@@ -122,7 +122,7 @@ public static class Program
                     scare = Add("camera").AddComponent<MainCameraScareScene>();
                     scare.cancelButton = Add("cancelButton").AddComponent<Button>();
                     scare.cancelButton.gameObject.SetActive(false);
-                    foreach (var started in scene.ToList())
+                    foreach (var started in scene)
                         started.SendMessage("Start");
                 }
             }

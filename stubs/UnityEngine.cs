@@ -175,7 +175,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        // Set by the host each frame.
+        // Set by the host: the frame length, and the game time that it adds each frame.
         public static float deltaTime, time;
     }
 

@@ -217,21 +217,14 @@ namespace UnityEngine.SceneManagement
     }
 }
 
-namespace UnityEngine.EventSystems
-{
-    public class UIBehaviour : MonoBehaviour
-    {
-    }
-}
-
 namespace UnityEngine.UI
 {
-    public class Text : EventSystems.UIBehaviour
+    public class Text : MonoBehaviour
     {
         public string text = "";
     }
 
-    public class Button : EventSystems.UIBehaviour
+    public class Button : MonoBehaviour
     {
     }
 }

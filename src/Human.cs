@@ -100,7 +100,7 @@ public class Human : MonoBehaviour
         // Holding both arrows cancels the translation but still plays the walk animation.
         if (Input.GetKey(KeyCode.DownArrow))
         {
-            this.transform.Translate(new Vector3(-1 * speedFactor * Time.deltaTime, 0, 0));
+            this.transform.Translate(new Vector3(-speedFactor * Time.deltaTime, 0, 0));
             walk = true;
             back = true;
         }

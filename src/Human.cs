@@ -62,26 +62,26 @@ public class Human : MonoBehaviour
 
         // Missing save entries count as false. Nothing in this class writes these PlayerPrefs
         // keys, so they only take effect if set elsewhere.
-        gate1Open = PlayerPrefs.HasKey("gate1Open") ? PlayerPrefs.GetInt("gate1Open") == 1 : false;
-        gate2Open = PlayerPrefs.HasKey("gate2Open") ? PlayerPrefs.GetInt("gate2Open") == 1 : false;
-        gate3Open = PlayerPrefs.HasKey("gate3Open") ? PlayerPrefs.GetInt("gate3Open") == 1 : false;
-        gate4Open = PlayerPrefs.HasKey("gate4Open") ? PlayerPrefs.GetInt("gate4Open") == 1 : false;
-        gate5Open = PlayerPrefs.HasKey("gate5Open") ? PlayerPrefs.GetInt("gate5Open") == 1 : false;
-        gate6Open = PlayerPrefs.HasKey("gate6Open") ? PlayerPrefs.GetInt("gate6Open") == 1 : false;
-        gate7Open = PlayerPrefs.HasKey("gate7Open") ? PlayerPrefs.GetInt("gate7Open") == 1 : false;
-        gate8Open = PlayerPrefs.HasKey("gate8Open") ? PlayerPrefs.GetInt("gate8Open") == 1 : false;
+        gate1Open = PlayerPrefs.HasKey("gate1Open") && PlayerPrefs.GetInt("gate1Open") == 1;
+        gate2Open = PlayerPrefs.HasKey("gate2Open") && PlayerPrefs.GetInt("gate2Open") == 1;
+        gate3Open = PlayerPrefs.HasKey("gate3Open") && PlayerPrefs.GetInt("gate3Open") == 1;
+        gate4Open = PlayerPrefs.HasKey("gate4Open") && PlayerPrefs.GetInt("gate4Open") == 1;
+        gate5Open = PlayerPrefs.HasKey("gate5Open") && PlayerPrefs.GetInt("gate5Open") == 1;
+        gate6Open = PlayerPrefs.HasKey("gate6Open") && PlayerPrefs.GetInt("gate6Open") == 1;
+        gate7Open = PlayerPrefs.HasKey("gate7Open") && PlayerPrefs.GetInt("gate7Open") == 1;
+        gate8Open = PlayerPrefs.HasKey("gate8Open") && PlayerPrefs.GetInt("gate8Open") == 1;
 
-        hasKey2 = PlayerPrefs.HasKey("hasKey2") ? PlayerPrefs.GetInt("hasKey2") == 1 : false;
-        hasKey3 = PlayerPrefs.HasKey("hasKey3") ? PlayerPrefs.GetInt("hasKey3") == 1 : false;
-        hasKey4 = PlayerPrefs.HasKey("hasKey4") ? PlayerPrefs.GetInt("hasKey4") == 1 : false;
-        hasKey5 = PlayerPrefs.HasKey("hasKey5") ? PlayerPrefs.GetInt("hasKey5") == 1 : false;
-        hasKey6 = PlayerPrefs.HasKey("hasKey6") ? PlayerPrefs.GetInt("hasKey6") == 1 : false;
-        hasKey7 = PlayerPrefs.HasKey("hasKey7") ? PlayerPrefs.GetInt("hasKey7") == 1 : false;
-        hasKey8 = PlayerPrefs.HasKey("hasKey8") ? PlayerPrefs.GetInt("hasKey8") == 1 : false;
+        hasKey2 = PlayerPrefs.HasKey("hasKey2") && PlayerPrefs.GetInt("hasKey2") == 1;
+        hasKey3 = PlayerPrefs.HasKey("hasKey3") && PlayerPrefs.GetInt("hasKey3") == 1;
+        hasKey4 = PlayerPrefs.HasKey("hasKey4") && PlayerPrefs.GetInt("hasKey4") == 1;
+        hasKey5 = PlayerPrefs.HasKey("hasKey5") && PlayerPrefs.GetInt("hasKey5") == 1;
+        hasKey6 = PlayerPrefs.HasKey("hasKey6") && PlayerPrefs.GetInt("hasKey6") == 1;
+        hasKey7 = PlayerPrefs.HasKey("hasKey7") && PlayerPrefs.GetInt("hasKey7") == 1;
+        hasKey8 = PlayerPrefs.HasKey("hasKey8") && PlayerPrefs.GetInt("hasKey8") == 1;
 
-        hasGoldenKey1 = PlayerPrefs.HasKey("hasGoldenKey1") ? PlayerPrefs.GetInt("hasGoldenKey1") == 1 : false;
-        hasGoldenKey2 = PlayerPrefs.HasKey("hasGoldenKey2") ? PlayerPrefs.GetInt("hasGoldenKey2") == 1 : false;
-        hasGoldenKey3 = PlayerPrefs.HasKey("hasGoldenKey3") ? PlayerPrefs.GetInt("hasGoldenKey3") == 1 : false;
+        hasGoldenKey1 = PlayerPrefs.HasKey("hasGoldenKey1") && PlayerPrefs.GetInt("hasGoldenKey1") == 1;
+        hasGoldenKey2 = PlayerPrefs.HasKey("hasGoldenKey2") && PlayerPrefs.GetInt("hasGoldenKey2") == 1;
+        hasGoldenKey3 = PlayerPrefs.HasKey("hasGoldenKey3") && PlayerPrefs.GetInt("hasGoldenKey3") == 1;
     }
 
     // Update is called once per frame
